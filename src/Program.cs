@@ -117,6 +117,9 @@ namespace Oblatix.ManicTime.Mtc
                     Output.WriteLine("Error executing command: {0}", e.Message);
                     Output.WriteLine("See log for more details: {0}", ApplicationLog.FilePath);
                     Output.FlushBuffer();
+
+                    if(_outputWindow != null)
+                        _outputWindow.AllowClose(null);
                 }
             }
             catch(Exception e)
@@ -124,6 +127,9 @@ namespace Oblatix.ManicTime.Mtc
                 // Last-resort handler for failures during startup or setup, before the log may be
                 // configured.
                 Output.WriteLine(e.ToString());
+
+                if(_outputWindow != null)
+                    _outputWindow.AllowClose(null);
             }
 
             // Blocks until the window closes; the continuation above drives closing once the
