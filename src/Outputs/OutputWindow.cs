@@ -31,16 +31,16 @@ namespace Oblatix.ManicTime.Mtc.Outputs
             _closeButton.Click += (sender, e) => Close();
 
             // Commands write from a worker task, so each line goes through the Dispatcher.
-            _textOutput = new TextOutput(text => Invoke(() =>
-                                                            {
-                                                                _textBox.AppendText(text + Environment.NewLine);
-                                                                _textBox.ScrollToEnd();
-                                                            }));
+            _textOutput = new TextOutput(text => BeginInvoke(() =>
+                                                                 {
+                                                                     _textBox.AppendText(text + Environment.NewLine);
+                                                                     _textBox.ScrollToEnd();
+                                                                 }));
         }
 
         public void SetTitle(string title)
         {
-            Invoke(() => Title = title);
+            BeginInvoke(() => Title = title);
         }
 
         /// <summary>
@@ -48,22 +48,22 @@ namespace Oblatix.ManicTime.Mtc.Outputs
         /// </summary>
         public void AllowClose(Action afterClose)
         {
-            Invoke(() =>
-                       {
-                           _afterClose = afterClose;
-                           _canClose = true;
-                           _closeButton.IsEnabled = true;
-                       });
+            BeginInvoke(() =>
+                            {
+                                _afterClose = afterClose;
+                                _canClose = true;
+                                _closeButton.IsEnabled = true;
+                            });
         }
 
         public void Close(Action afterClose)
         {
-            Invoke(() =>
-                       {
-                           _afterClose = afterClose;
-                           _canClose = true;
-                           Close();
-                       });
+            BeginInvoke(() =>
+                            {
+                                _afterClose = afterClose;
+                                _canClose = true;
+                                Close();
+                            });
         }
 
         protected override void OnClosing(CancelEventArgs e)
@@ -99,7 +99,7 @@ namespace Oblatix.ManicTime.Mtc.Outputs
         {
         }
 
-        private void Invoke(Action action)
+        private void BeginInvoke(Action action)
         {
             Dispatcher.BeginInvoke(action);
         }
