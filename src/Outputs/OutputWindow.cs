@@ -58,12 +58,8 @@ namespace Oblatix.ManicTime.Mtc.Outputs
 
         public void Close(Action afterClose)
         {
-            BeginInvoke(() =>
-                            {
-                                _afterClose = afterClose;
-                                _canClose = true;
-                                Close();
-                            });
+            AllowClose(afterClose);
+            BeginInvoke(Close);
         }
 
         protected override void OnClosing(CancelEventArgs e)
