@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using Autofac;
 using Oblatix.ManicTime.Common;
@@ -89,6 +90,30 @@ namespace Mtc.Tests
             Assert.Contains("Backup file does not exist", _console.ToString());
             Assert.Contains("FileNotFoundException", File.ReadAllText(ApplicationLog.FilePath));
             Assert.Equal("older", File.ReadAllText(Path.Combine(_folder, "ManicTime.sdf")));
+        }
+
+        [Fact]
+        public void RestoreThatFillsTheDiskMovesTheDatabaseBack()
+        {
+            // A 64 KiB tmpfs runs out of space partway through the copy; mounting it needs root.
+            string databaseFolder = Directory.CreateDirectory(Path.Combine(_folder, "small")).FullName;
+            Process.Start("mount", "-t tmpfs -o size=64k tmpfs " + databaseFolder).WaitForExit();
+            try
+            {
+                File.WriteAllText(Path.Combine(databaseFolder, "ManicTime.sdf"), "older");
+                string backup = Path.Combine(_folder, "large.sdf");
+                File.WriteAllBytes(backup, new byte[1 << 20]);
+
+                Run("restore", backup, "/d:" + databaseFolder);
+
+                Assert.Contains("No space left on device", _console.ToString());
+                Assert.Equal("older", File.ReadAllText(Path.Combine(databaseFolder, "ManicTime.sdf")));
+                Assert.False(File.Exists(Path.Combine(databaseFolder, "ManicTime.sdf.restoretemp")));
+            }
+            finally
+            {
+                Process.Start("umount", databaseFolder).WaitForExit();
+            }
         }
 
         [Theory]

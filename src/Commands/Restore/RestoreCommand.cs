@@ -135,7 +135,9 @@ namespace Oblatix.ManicTime.Mtc.Commands.Restore
                     if(movedCurrent)
                     {
                         // The original is moved back only if this run moved it, so a database that
-                        // never existed is not recreated.
+                        // never existed is not recreated. A partial copy left by the failed copy is
+                        // deleted first, or the move would fail because the target exists.
+                        File.Delete(currentDbPath);
                         File.Move(tempDbPath, currentDbPath);
 
                         Output.WriteLine("Current database moved back to original location.");
