@@ -47,22 +47,22 @@ namespace Oblatix.ManicTime.Mtc.Commands.Restore
 
         public CommandResult Execute(string[] args)
         {
-            var command = new RestoreCommandArguments(args);
+            var arguments = new RestoreCommandArguments(args);
 
-            if(!string.IsNullOrEmpty(command.Error))
+            if(!string.IsNullOrEmpty(arguments.Error))
             {
-                Output.WriteLine(command.Error);
+                Output.WriteLine(arguments.Error);
                 // Every path returns WaitForCloseButton true, so the window stays open until the
                 // user reads the output.
                 return new CommandResult(null, true);
             }
 
             // The default is the local settings folder.
-            string databaseDirectory = command.DatabaseDirectory ?? _applicationSettings.LocalSettingsFolder;
+            string databaseDirectory = arguments.DatabaseDirectory ?? _applicationSettings.LocalSettingsFolder;
 
             try
             {
-                if(!File.Exists(command.BackupFilePath))
+                if(!File.Exists(arguments.BackupFilePath))
                     throw new FileNotFoundException("Backup file does not exist");
 
                 if(!Directory.Exists(databaseDirectory))
@@ -121,11 +121,11 @@ namespace Oblatix.ManicTime.Mtc.Commands.Restore
 
                 try
                 {
-                    Output.WriteLine("Restoring database from '{0}' to '{1}'", command.BackupFilePath, currentDbPath);
+                    Output.WriteLine("Restoring database from '{0}' to '{1}'", arguments.BackupFilePath, currentDbPath);
 
                     // Copy without overwrite; this succeeds because the current file was moved
                     // away, or never existed.
-                    File.Copy(command.BackupFilePath, currentDbPath);
+                    File.Copy(arguments.BackupFilePath, currentDbPath);
 
                     Output.WriteLine("Database restored successfully!");
                 }
@@ -148,7 +148,7 @@ namespace Oblatix.ManicTime.Mtc.Commands.Restore
 
                 // The shell command is returned, not run here, so the caller can start it after
                 // output finishes or the window closes.
-                return new CommandResult(command.ShellCommand == null ? null : new ProcessStartInfo(command.ShellCommand, command.ShellCommandArguments), true);
+                return new CommandResult(arguments.ShellCommand == null ? null : new ProcessStartInfo(arguments.ShellCommand, arguments.ShellCommandArguments), true);
             }
             catch(Exception e)
             {
