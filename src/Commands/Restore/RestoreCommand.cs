@@ -85,8 +85,7 @@ namespace Oblatix.ManicTime.Mtc.Commands.Restore
                     }
 
                     // Three attempts, five seconds apart, because the file stays locked while
-                    // ManicTime is running. For example, i = 0 gives 2 attempts left, and i = 2
-                    // gives 0, so the last failure is rethrown.
+                    // ManicTime is running; the last failure is rethrown.
                     for (int i = 0; i < 3; i++)
                     {
                         Output.WriteLine("Moving current database to temporary location.");
